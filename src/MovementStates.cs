@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the player stands; WallTrigger sets it and ONGROUND is the default.
+/// </summary>
+public enum MovementStates
+{
+    ONGROUND,
+    INAIR,
+    ONWALL
+}
