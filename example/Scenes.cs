@@ -158,7 +158,7 @@ public static class Scenes
         GameObject swarmTarget = new GameObject("SwarmTarget");
         swarmTarget.transform.position = new Vector3(0, 130, -60);
         level.Boids = Add<BoidsManager>(new GameObject("BoidsManager"), ("_swarmTargets", new List<GameObject> { level.Leader, swarmTarget }),
-            ("_red", level.Red), ("_yellow", level.Yellow), ("_ignoreLayer", (LayerMask)(1 << boidsLayer)));
+            ("_seperationWeight", 0.2f), ("_red", level.Red), ("_yellow", level.Yellow), ("_ignoreLayer", (LayerMask)(1 << boidsLayer)));
         return level;
     }
 
