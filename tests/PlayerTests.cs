@@ -13,20 +13,21 @@ public class PlayerTests
     public void WMovesForwardDStrafesAndHorizontalSpeedStaysAt25()
     {
         Scenes.Level level = Play.Level();
-        level.Aim(180, 0);
+        level.Player.transform.position = new Vector3(-12, 101.5f, 0);
+        level.Aim(90, 0);
         Engine.Hold(KeyCode.W);
         float fastest = 0;
-        for (int i = 0; i < 110; i++)
+        for (int i = 0; i < 105; i++)
         {
             Engine.RunFrame();
             fastest = Mathf.Max(fastest, HorizontalSpeed(level));
         }
-        Assert.True(level.Player.transform.position.z < -20);
+        Assert.True(level.Player.transform.position.x > 10);
         Assert.InRange(fastest, 24.9f, 25.001f);
 
         Engine.Hold(KeyCode.D);
         Engine.RunFrames(5);
-        Assert.True(level.Body.velocity.x < 0);
+        Assert.True(level.Body.velocity.z < 0);
     }
 
     [Fact]
