@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the Quaternion struct (rotations), written for this project; not Unity's code.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -202,13 +201,6 @@ namespace UnityEngine
             }
             float f = (float)(d + 0.0);
             return f >= 360f ? 0f : f;
-        }
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString("F5", c) + ", " + y.ToString("F5", c) + ", " + z.ToString("F5", c) + ", "
-                + w.ToString("F5", c) + ")";
         }
     }
 }
