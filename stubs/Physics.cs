@@ -345,11 +345,14 @@ namespace UnityEngine
                 {
                     Rigidbody bodyA = a.attachedRigidbody;
                     Rigidbody bodyB = b.attachedRigidbody;
-                    if (bodyA != null && !bodyA.isKinematic)
+                    bool dynamicA = bodyA != null && !bodyA.isKinematic;
+                    bool dynamicB = bodyB != null && !bodyB.isKinematic;
+                    // Of two dynamic bodies the faster one is stopped.
+                    if (dynamicA && (!dynamicB || bodyA.velocity.sqrMagnitude >= bodyB.velocity.sqrMagnitude))
                     {
                         PushOut(bodyA, a, b);
                     }
-                    else if (bodyB != null && !bodyB.isKinematic)
+                    else if (dynamicB)
                     {
                         PushOut(bodyB, b, a);
                     }
