@@ -13,34 +13,13 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        [SerializeField] private Vector3 _velocity;
-        [SerializeField] private float _mass = 1;
-        [SerializeField] private bool _isKinematic;
-        [SerializeField] private bool _useGravity = true;
+        [field: SerializeField] public Vector3 velocity { get; set; }
 
-        public Vector3 velocity
-        {
-            get { return _velocity; }
-            set { _velocity = value; }
-        }
+        [field: SerializeField] public float mass { get; set; } = 1;
 
-        public float mass
-        {
-            get { return _mass; }
-            set { _mass = value; }
-        }
+        [field: SerializeField] public bool isKinematic { get; set; }
 
-        public bool isKinematic
-        {
-            get { return _isKinematic; }
-            set { _isKinematic = value; }
-        }
-
-        public bool useGravity
-        {
-            get { return _useGravity; }
-            set { _useGravity = value; }
-        }
+        [field: SerializeField] public bool useGravity { get; set; } = true;
 
         public Quaternion rotation
         {
@@ -50,23 +29,23 @@ namespace UnityEngine
         /// <summary>Changes the velocity at once; a kinematic body takes no force.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (_isKinematic)
+            if (isKinematic)
             {
                 return;
             }
             switch (mode)
             {
                 case ForceMode.Force:
-                    _velocity += force / _mass * Time.fixedDeltaTime;
+                    velocity += force / mass * Time.fixedDeltaTime;
                     break;
                 case ForceMode.Acceleration:
-                    _velocity += force * Time.fixedDeltaTime;
+                    velocity += force * Time.fixedDeltaTime;
                     break;
                 case ForceMode.Impulse:
-                    _velocity += force / _mass;
+                    velocity += force / mass;
                     break;
                 default:
-                    _velocity += force;
+                    velocity += force;
                     break;
             }
         }
@@ -84,13 +63,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        [SerializeField] private bool _isTrigger;
-
-        public bool isTrigger
-        {
-            get { return _isTrigger; }
-            set { _isTrigger = value; }
-        }
+        [field: SerializeField] public bool isTrigger { get; set; }
 
         /// <summary>The Rigidbody on this object or the nearest parent that has one.</summary>
         public Rigidbody attachedRigidbody
@@ -123,29 +96,18 @@ namespace UnityEngine
     /// <summary>Tested as the world box around its rotated, scaled corners.</summary>
     public class BoxCollider : Collider
     {
-        [SerializeField] private Vector3 _center;
-        [SerializeField] private Vector3 _size = Vector3.one;
+        [field: SerializeField] public Vector3 center { get; set; }
 
-        public Vector3 center
-        {
-            get { return _center; }
-            set { _center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return _size; }
-            set { _size = value; }
-        }
+        [field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
 
         public override Bounds bounds
         {
             get
             {
-                Bounds box = new Bounds(transform.TransformPoint(_center), Vector3.zero);
+                Bounds box = new Bounds(transform.TransformPoint(center), Vector3.zero);
                 for (int corner = 0; corner < 8; corner++)
                 {
-                    Vector3 local = _center + Vector3.Scale(_size / 2, new Vector3((corner & 1) == 0 ? -1 : 1, (corner & 2) == 0 ? -1 : 1, (corner & 4) == 0 ? -1 : 1));
+                    Vector3 local = center + Vector3.Scale(size / 2, new Vector3((corner & 1) == 0 ? -1 : 1, (corner & 2) == 0 ? -1 : 1, (corner & 4) == 0 ? -1 : 1));
                     box.Encapsulate(transform.TransformPoint(local));
                 }
                 return box;

@@ -13,13 +13,7 @@ namespace UnityEngine
     {
         private static readonly Material s_default = new Material("Default-Material");
 
-        [SerializeField] private Material _material = s_default;
-
-        public Material material
-        {
-            get { return _material; }
-            set { _material = value; }
-        }
+        [field: SerializeField] public Material material { get; set; } = s_default;
     }
 
     public class Camera : Behaviour
