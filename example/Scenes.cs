@@ -175,7 +175,7 @@ public static class Scenes
     public static TestMapGenerator BuildRingScene()
     {
         Engine.Reset();
-        return Add<TestMapGenerator>(new GameObject("TestMapGenerator"));
+        return Add<TestMapGenerator>(new GameObject("TestMapGenerator"), ("_outDistance", 200f), ("_outDistanceIncrease", 200f), ("_angleMin", 60), ("_angleMax", 100));
     }
 
     private static GameObject Cube(string name, Vector3 scale)
