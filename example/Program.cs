@@ -55,9 +55,9 @@ public static class Program
     private static string DescribeLevel()
     {
         string text = "";
-        for (int i = 0; Scenes.Find("Layer" + i) != null; i++)
+        GameObject layer;
+        for (int i = 0; (layer = Scenes.Find("Layer" + i)) != null; i++)
         {
-            GameObject layer = Scenes.Find("Layer" + i);
             text += "Layer" + i + ": " + Scenes.Children(layer, "Platform(Clone)").Length + " platforms, "
                 + Scenes.Children(layer, "Transition(Clone)").Length + " transitions\n";
         }

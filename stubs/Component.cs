@@ -48,14 +48,14 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine coroutine = new Coroutine(this, routine);
-            Engine.Schedule(coroutine);
+            Engine.Step(coroutine);
             return coroutine;
         }
 
         /// <summary>Calls the named method after delay seconds, then every repeatRate seconds.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            Engine.Schedule(new Coroutine(this, Repeat(methodName, time, repeatRate)));
+            Engine.Step(new Coroutine(this, Repeat(methodName, time, repeatRate)));
         }
 
         private IEnumerator Repeat(string methodName, float time, float repeatRate)
