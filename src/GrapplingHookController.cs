@@ -207,7 +207,7 @@ public class GrapplingHookController : MonoBehaviour
             _state = HookStates.GROW;
         }
 
-        if(_state == HookStates.GROW || _state == HookStates.PULLTOWARDSOBJECT || _state == HookStates.PULLOBJECTTOPLAYER)
+        if(_state == HookStates.GROW || _state == HookStates.PULLTOWARDSOBJECT || _state == HookStates.PULLOBJECTTOPLAYER || _state == HookStates.HoldHook)
         {
             if(Input.GetMouseButtonUp(1))
             {
@@ -280,6 +280,7 @@ public class GrapplingHookController : MonoBehaviour
         hookScript.SetHookPullSpeed(_hookPullSpeed);
 
         _state = HookStates.SHRINK;
+        _contactPoint.transform.SetParent(null);
         _detachedHooks.Enqueue(detachedHook);
 
         // Only _maxDetachCount detached hooks are kept; the oldest is destroyed first.

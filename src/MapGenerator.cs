@@ -84,8 +84,9 @@ public class MapGenerator : MonoBehaviour
     private GameObject _winObject;
     public GameObject WinObject => _winObject;
 
+    private GameObject _firstPlatform;
     //first platform of layer 1
-    public GameObject FirstPlatform => _startPlatform;
+    public GameObject FirstPlatform => _firstPlatform;
 
 
     private void Awake()
@@ -122,7 +123,7 @@ public class MapGenerator : MonoBehaviour
             //if the layer is 0, then the start platform is used
             if (i == 0)
             {
-                centerPlatform = Instantiate(_startPlatform);
+                centerPlatform = _firstPlatform = Instantiate(_startPlatform);
             }
             //otherwise a random platform is used
             else

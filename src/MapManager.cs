@@ -56,9 +56,8 @@ public class MapManager : MonoBehaviour
         //X and Z position of the first platform
         float x = 0 - _platformsXDistance * (_platformsX / 2);
         float z = 0 - _platformsZDistance * (_platformsZ / 2);
-        // This placeholder only gives the variable a value. The j > 0 check means it is never read
-        // before a real platform replaces it.
-        GameObject previousPlatform = new GameObject();
+        // The j > 0 check means it is never read before a real platform is stored in it.
+        GameObject previousPlatform = null;
         GameObject[] lastPlatformInEachRow = new GameObject[_platformsZ];
 
         for (int i = 0; i < _platformsX; i++)

@@ -37,11 +37,11 @@ public class UIManager : MonoBehaviour
 
     public void RemoveHeart()
     {
-        // The count drops before the index is used, so with 5 hearts index 4 is hidden. Repeated
-        // calls keep lowering the count below zero but never touch the array there.
-        _heartsVisible--;
-        if (_heartsVisible >= 0)
+        // The count drops before the index is used, so with 5 hearts index 4 is hidden. It stops at
+        // zero, so RestoreHeart always finds a slot.
+        if (_heartsVisible > 0)
         {
+            _heartsVisible--;
             _hearts[_heartsVisible].enabled = false;
         }
     }

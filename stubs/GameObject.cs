@@ -15,10 +15,6 @@ namespace UnityEngine
         internal bool ActiveSelf = true;
         internal bool IsPrefab;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

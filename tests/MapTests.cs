@@ -10,6 +10,7 @@ public class MapTests
         Play.Level();
         GameObject[] centres = Engine.Objects.Where(o => o.transform.parent == null && o.name.EndsWith("Platform(Clone)")).ToArray();
         Assert.Equal(new[] { 100f, 300f, 500f }, centres.Select(c => c.transform.position.y));
+        Assert.Same(centres[0], MapGenerator.s_instance.FirstPlatform);
         for (int i = 0; i < 3; i++)
         {
             GameObject layer = Scenes.Find("Layer" + i);

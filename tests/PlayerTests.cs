@@ -145,6 +145,8 @@ public class PlayerTests
         {
             level.UI.RemoveHeart();
         }
+        level.UI.RestoreHeart();
+        Assert.Equal(new[] { true, false, false, false, false }, level.Hearts.Select(h => h.enabled));
         level.UI.ResetHearts();
         level.UI.RemoveHeart();
         Assert.Equal(new[] { true, true, true, true, false }, level.Hearts.Select(h => h.enabled));
