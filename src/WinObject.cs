@@ -28,10 +28,10 @@ public class WinObject : MonoBehaviour
         transform.Rotate(0, _rotationSpeed * Time.deltaTime, 0);
 
         // The phase accumulates over time. At a speed of 1.5 one full bob takes about 4.2 seconds.
-        sin += Time.deltaTime * _upDownSpeed;
-        transform.position = _initialPosition + new Vector3(0, Mathf.Sin(sin) * _upDownHeight, 0);
+        _upDownPhase += Time.deltaTime * _upDownSpeed;
+        transform.position = _initialPosition + new Vector3(0, Mathf.Sin(_upDownPhase) * _upDownHeight, 0);
     }
-    private float sin;
+    private float _upDownPhase;
 
     private void OnTriggerEnter(Collider other)
     {
