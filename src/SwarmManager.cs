@@ -77,9 +77,9 @@ public class SwarmManager : MonoBehaviour
         return center;
     }
 
-    public void SetLastLeaderPos(Vector3 lastPost)
+    public void SetLastLeaderPos(Vector3 lastPos)
     {
-        _lastLeaderPos = lastPost;
+        _lastLeaderPos = lastPos;
     }
 
 
